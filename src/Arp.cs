@@ -1,0 +1,71 @@
+using System;
+using System.Net;
+using System.Runtime.InteropServices;
+
+internal class Arp
+{
+    // Stores ARP table info in the struct
+    private struct MIB_IPNETROW
+    {
+        public int dwIndex;
+        public int dwPhysAddrLen;
+
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public byte[] bPhysAddr;
+
+        public int dwAddr;
+        public int dwType;
+    }
+
+    private struct MIB_IPNETTABLE
+    {
+        public int dwNumEntries;
+        public IntPtr table;
+    }
+
+    [DllImport("iphlpapi.dll", EntryPoint = "GetIpNetTable")]
+    private static extern int GetIpNetTable(IntPtr pIpNetTable, ref int pdwSize, [MarshalAs(UnmanagedType.Bool)] bool bOrder);
+
+    public static IpToMacAddress[] GetArpTable()
+    {
+        IntPtr ptrTable = IntPtr.Zero;
+        try
+        {
+            int arpSize = 0;
+            GetIpNetTable(IntPtr.Zero, ref arpSize, false);
+            ptrTable = Marshal.AllocHGlobal(arpSize);
+            GetIpNetTable(ptrTable, ref arpSize, false);
+
+            MIB_IPNETTABLE arpTbl = (MIB_IPNETTABLE)Marshal.PtrToStructure(ptrTable, typeof(MIB_IPNETTABLE));
+            IpToMacAddress[] arpArr = new IpToMacAddress[arpTbl.dwNumEntries];
+
+            // gets the pointer for the first row in the table.
+            // The first four bytes are the number of rows
+            // For x64 systems, the first rows start at offset 8 due to the C++ packing rules
+            IntPtr rowPtr = (IntPtr)((long)ptrTable + Marshal.OffsetOf(typeof(MIB_IPNETTABLE), "table").ToInt64());
+            int rowBytes = Marshal.SizeOf(typeof(MIB_IPNETROW));
+
+            for (int i = 0; i < arpTbl.dwNumEntries; i++)
+            {
+                IntPtr p = (IntPtr)((long)rowPtr + (rowBytes * i));
+
+                // Marshal the pointer into the struct
+                MIB_IPNETROW row = (MIB_IPNETROW)Marshal.PtrToStructure(p, typeof(MIB_IPNETROW));
+
+                if (row.dwType == 2) { continue; }
+
+                IPAddress ip = new IPAddress(BitConverter.GetBytes(row.dwAddr));
+                byte[] mac = new byte[row.dwPhysAddrLen];
+                Array.Copy(row.bPhysAddr, mac, row.dwPhysAddrLen);
+                arpArr[i] = new IpToMacAddress(ip, mac);
+            }
+
+            return arpArr;
+        }
+        finally
+        {
+            // Clean everything up by freeing the allocated memory so there's no leaky leak
+            if (ptrTable != IntPtr.Zero) { Marshal.FreeHGlobal(ptrTable); }
+        }
+    }
+}

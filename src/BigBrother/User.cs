@@ -1,0 +1,11 @@
+using System;
+
+namespace BigBrother
+{
+    struct User
+    {
+        public DateTime entry;
+        public string Name;
+        public string Hostname;
+    }
+}
