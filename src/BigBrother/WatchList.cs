@@ -16,7 +16,7 @@ namespace BigBrother {
             Dictionary<string, User> newList = new Dictionary<string, User>();
 
             foreach(string hostname in hostnames) {
-                if (hostname.Contains("CHICKENPC")) {
+                if (hostname.Contains("CHICKENPC") && !newList.ContainsKey(hostname)) {
                     User user = CreateUser(hostname);
 
                     if (!newList.ContainsKey(hostname)) {
