@@ -38,7 +38,7 @@ namespace BigBrother {
                 Console.WriteLine(codListener.AmountOfPlayers + " players currently slacking.");
 
                 Console.WriteLine("Generating new JSON file.");
-                WriteFile(JsonConvert.SerializeObject(new Data() { UsersOnline = watchList.Count, CodUsersOnline = codListener.AmountOfPlayers }));
+                WriteFile(JsonConvert.SerializeObject(new Data() { UsersOnline = watchList.Count, Users = watchList.Users, CodUsersOnline = codListener.AmountOfPlayers }));
             }
         }
         

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 namespace BigBrother {
     class WatchList {
         public int Count { get { return list.Count;  } }
+        public List<User> Users { get { return new List<User>(list.Values); } }
         public Action<User> OnUserJoined;
         public Action<User> OnUserLeft;
         private Dictionary<string, User> list;
