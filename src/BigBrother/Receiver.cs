@@ -13,6 +13,7 @@ namespace BigBrother {
         {
             this.port = port;
             udp = new UdpClient(this.port);
+            StartListening();
         }
 
         private void StartListening()
