@@ -17,17 +17,17 @@ namespace BigBrother {
             Dictionary<string, User> newList = new Dictionary<string, User>();
 
             foreach(string hostname in hostnames) {
-                if (hostname.Contains("CHICKENPC") && !newList.ContainsKey(hostname)) {
+                if (hostname.Contains("CHICKENPC")) {
                     User user = CreateUser(hostname);
 
                     if (!newList.ContainsKey(hostname)) {
                         newList.Add(hostname, user);
-                    }
 
-                    if (!list.ContainsKey(hostname)) {
-                        if (OnUserJoined != null)
-                        {
-                            OnUserJoined(user);
+                        if (!list.ContainsKey(hostname)) {
+                            if (OnUserJoined != null)
+                            {
+                                OnUserJoined(user);
+                            }
                         }
                     }
                 }
