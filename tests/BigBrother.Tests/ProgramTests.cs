@@ -35,6 +35,7 @@ namespace BigBrother.Tests {
             finally
             {
                 Process.GetProcessById(program.Id).Kill();
+                program.WaitForExit(); // until its output is read to the end
             }
 
             string printed;
