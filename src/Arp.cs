@@ -41,8 +41,8 @@ internal class Arp
 
             // gets the pointer for the first row in the table.
             // The first four bytes are the number of rows
-            // For x64 systems, the first rows start at offset 8 due to the C++ packing rules
-            IntPtr rowPtr = (IntPtr)((long)ptrTable + Marshal.OffsetOf(typeof(MIB_IPNETTABLE), "table").ToInt64());
+            // The rows follow them right away, on x64 systems too, as a row holds nothing wider than four bytes
+            IntPtr rowPtr = (IntPtr)((long)ptrTable + sizeof(int));
             int rowBytes = Marshal.SizeOf(typeof(MIB_IPNETROW));
 
             for (int i = 0; i < arpTbl.dwNumEntries; i++)

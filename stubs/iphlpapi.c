@@ -1,6 +1,6 @@
 /* Stand-in for Windows' IP Helper API (iphlpapi.dll), which Linux lacks: only GetIpNetTable, the one
    function Arp.cs calls. It reads the real ARP table from /proc/net/arp and lays it out as Arp.cs reads it:
-   dwNumEntries, then at the size of a pointer one MIB_IPNETROW per entry. src/BigBrother.csproj builds it. */
+   as Windows does: dwNumEntries, then right after it one MIB_IPNETROW per entry. src/BigBrother.csproj builds it. */
 #include <stdio.h>
 #include <arpa/inet.h>
 #include <net/if.h>
@@ -39,12 +39,12 @@ static int ReadArp(struct MIB_IPNETROW *rows, int max)
 int GetIpNetTable(void *table, int *size, int order)
 {
     int n = ReadArp(NULL, 0);
-    int needed = (int)(sizeof(void *) + n * sizeof(struct MIB_IPNETROW));
+    int needed = (int)(sizeof(int) + n * sizeof(struct MIB_IPNETROW));
     (void)order;
     if (!table || *size < needed) {
         *size = needed;
         return ERROR_INSUFFICIENT_BUFFER;
     }
-    *(int *)table = ReadArp((struct MIB_IPNETROW *)((char *)table + sizeof(void *)), n);
+    *(int *)table = ReadArp((struct MIB_IPNETROW *)((char *)table + sizeof(int)), n);
     return 0;
 }
