@@ -34,7 +34,12 @@ internal class Arp
             int arpSize = 0;
             GetIpNetTable(IntPtr.Zero, ref arpSize, false);
             ptrTable = Marshal.AllocHGlobal(arpSize);
-            GetIpNetTable(ptrTable, ref arpSize, false);
+            // ERROR_INSUFFICIENT_BUFFER: the table grew since its size was asked for, so make room and ask again
+            while (GetIpNetTable(ptrTable, ref arpSize, false) == 122)
+            {
+                Marshal.FreeHGlobal(ptrTable);
+                ptrTable = Marshal.AllocHGlobal(arpSize);
+            }
 
             MIB_IPNETTABLE arpTbl = (MIB_IPNETTABLE)Marshal.PtrToStructure(ptrTable, typeof(MIB_IPNETTABLE));
             IpToMacAddress[] arpArr = new IpToMacAddress[arpTbl.dwNumEntries];
