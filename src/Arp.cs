@@ -65,7 +65,7 @@ internal class Arp
                 arpArr[i] = new IpToMacAddress(ip, mac);
             }
 
-            return arpArr;
+            return Array.FindAll(arpArr, entry => entry.IpAddress != null);
         }
         finally
         {
