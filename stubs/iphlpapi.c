@@ -1,6 +1,6 @@
 /* Stand-in for Windows' IP Helper API (iphlpapi.dll), which Linux lacks: only GetIpNetTable, the one
-   function Arp.cs calls. It reads the real ARP table from /proc/net/arp and lays it out as Arp.cs reads it:
-   as Windows does: dwNumEntries, then right after it one MIB_IPNETROW per entry. src/BigBrother.csproj builds it. */
+   function Arp.cs calls. It reads the real ARP table from /proc/net/arp and lays it out as Windows does:
+   dwNumEntries, then right after it one MIB_IPNETROW per entry. src/BigBrother.csproj builds it. */
 #include <stdio.h>
 #include <arpa/inet.h>
 #include <net/if.h>
