@@ -10,7 +10,6 @@ namespace BigBrother.Tests {
         public void GetArpTableReturnsTheNeighbours()
         {
             string[] entries = Arp.GetArpTable()
-                .Where(entry => entry.IpAddress != null)
                 .Select(entry => entry.IpAddress + " " + BitConverter.ToString(entry.MacAddress))
                 .ToArray();
 
