@@ -47,14 +47,14 @@ namespace BigBrother {
             Console.WriteLine("Acquiring ip adresses..");
             List<string> hostNames = new List<string>();
 
-            IpToMacAddress[] array = Arp.GetArpTable();
+            IpToMacAddress[] arpTable = Arp.GetArpTable();
 
-            Console.WriteLine(array.Length + " Ip addresses found. Acquiring hostnames..");
-            foreach (IpToMacAddress item in array)
+            Console.WriteLine(arpTable.Length + " Ip addresses found. Acquiring hostnames..");
+            foreach (IpToMacAddress entry in arpTable)
             {
                 try
                 {
-                    IPHostEntry host = Dns.GetHostEntry(item.IpAddress);
+                    IPHostEntry host = Dns.GetHostEntry(entry.IpAddress);
                     hostNames.Add(host.HostName);
                 }
                 catch
