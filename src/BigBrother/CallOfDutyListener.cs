@@ -25,9 +25,7 @@ namespace BigBrother {
         {
             foreach (Listener client in _clients)
             {
-                Byte[] receiveBytes = new Byte[1024];
-
-                receiveBytes = client.Client.Receive(ref client.BroadcastAddress);
+                Byte[] receiveBytes = client.Client.Receive(ref client.BroadcastAddress);
                 string receivedData = Encoding.ASCII.GetString(receiveBytes, 0, receiveBytes.Length);
 
                 if (receivedData == "????getstatus xxx") { continue; }
