@@ -47,7 +47,7 @@ namespace BigBrother {
 
         private Listener CreateListener(int port)
         {
-            IPEndPoint remoteEndPoint = new IPEndPoint(System.Net.IPAddress.Any, port);
+            IPEndPoint remoteEndPoint = new IPEndPoint(IPAddress.Any, port);
             UdpClient newUdpClient = new UdpClient();
             newUdpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             newUdpClient.ExclusiveAddressUse = false;
@@ -71,7 +71,7 @@ namespace BigBrother {
             {
                 await Task.Delay(2000);
 
-                IPEndPoint destinationEndpoint = new IPEndPoint(System.Net.IPAddress.Broadcast, listener.port);
+                IPEndPoint destinationEndpoint = new IPEndPoint(IPAddress.Broadcast, listener.port);
 
                 Byte[] ipbytes = { 0xFF, 0xFF, 0xFF, 0xFF };
                 Byte[] broadcastBytes = ipbytes.Concat(Encoding.ASCII.GetBytes("getstatus xxx")).ToArray();
