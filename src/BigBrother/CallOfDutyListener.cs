@@ -59,13 +59,13 @@ namespace BigBrother {
 
             listener.BroadcastAddress = remoteEndPoint;
 
-            Task TaskGetStatus = new Task(() => SendGetInfo(listener));
+            Task TaskGetStatus = new Task(() => SendGetStatus(listener));
             TaskGetStatus.Start();
 
             return listener;
         }
 
-        async void SendGetInfo(Listener listener)
+        async void SendGetStatus(Listener listener)
         {
             while (true)
             {
