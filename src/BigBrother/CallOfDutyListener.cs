@@ -59,8 +59,7 @@ namespace BigBrother {
 
             listener.BroadcastAddress = remoteEndPoint;
 
-            Task TaskGetStatus = new Task(() => SendGetStatus(listener));
-            TaskGetStatus.Start();
+            new Task(() => SendGetStatus(listener)).Start();
 
             return listener;
         }
