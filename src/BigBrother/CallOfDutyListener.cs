@@ -25,17 +25,17 @@ namespace BigBrother {
         {
             foreach (Listener client in _clients)
             {
-                Byte[] receiveBytes = client.Client.Receive(ref client.BroadcastAddress);
+                Byte[] receiveBytes = client.Client.Receive(ref client.RemoteEndPoint);
                 string receivedData = Encoding.ASCII.GetString(receiveBytes, 0, receiveBytes.Length);
 
                 if (receivedData == "????getstatus xxx") { continue; }
 
-                Console.WriteLine("Response from " + client.BroadcastAddress.Address + Environment.NewLine + "Message: " + receivedData);
+                Console.WriteLine("Response from " + client.RemoteEndPoint.Address + Environment.NewLine + "Message: " + receivedData);
                 amountOfPlayers = receivedData.Split('\n').Length - 3;
 
                 try
                 {
-                    IPHostEntry host = Dns.GetHostEntry(client.BroadcastAddress.Address);
+                    IPHostEntry host = Dns.GetHostEntry(client.RemoteEndPoint.Address);
                     Console.WriteLine(host.HostName);
                 }
                 catch (Exception)
@@ -57,7 +57,7 @@ namespace BigBrother {
             listener.port = port;
             listener.Client = newUdpClient;
 
-            listener.BroadcastAddress = remoteEndPoint;
+            listener.RemoteEndPoint = remoteEndPoint;
 
             new Task(() => SendGetStatus(listener)).Start();
 

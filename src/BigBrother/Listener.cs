@@ -5,7 +5,7 @@ namespace BigBrother {
     class Listener
     {
         public UdpClient Client;
-        public IPEndPoint BroadcastAddress;
+        public IPEndPoint RemoteEndPoint;
         public int port;
     }
 }
