@@ -72,8 +72,8 @@ namespace BigBrother {
 
                 IPEndPoint destinationEndpoint = new IPEndPoint(IPAddress.Broadcast, listener.port);
 
-                Byte[] ipbytes = { 0xFF, 0xFF, 0xFF, 0xFF };
-                Byte[] broadcastBytes = ipbytes.Concat(Encoding.ASCII.GetBytes("getstatus xxx")).ToArray();
+                Byte[] headerBytes = { 0xFF, 0xFF, 0xFF, 0xFF };
+                Byte[] broadcastBytes = headerBytes.Concat(Encoding.ASCII.GetBytes("getstatus xxx")).ToArray();
 
                 listener.Client.Send(broadcastBytes, broadcastBytes.Length, destinationEndpoint);
             }
