@@ -47,12 +47,12 @@ internal class Arp
             // gets the pointer for the first row in the table.
             // The first four bytes are the number of rows
             // The rows follow them right away, on x64 systems too, as a row holds nothing wider than four bytes
-            IntPtr rowPtr = (IntPtr)((long)ptrTable + sizeof(int));
+            IntPtr rowPtr = ptrTable + sizeof(int);
             int rowBytes = Marshal.SizeOf(typeof(MIB_IPNETROW));
 
             for (int i = 0; i < arpTbl.dwNumEntries; i++)
             {
-                IntPtr p = (IntPtr)((long)rowPtr + (rowBytes * i));
+                IntPtr p = rowPtr + rowBytes * i;
 
                 // Marshal the pointer into the struct
                 MIB_IPNETROW row = (MIB_IPNETROW)Marshal.PtrToStructure(p, typeof(MIB_IPNETROW));
